@@ -68,7 +68,7 @@ namespace IfcRooms
             string responseHotelDetails = "";
             try
             {
-                string urlHotelDetails = "https://extranet.hotel-spider.ch/ota/OTA_HotelDescriptiveInfoRQ/2014A";
+                string urlHotelDetails = IfcSettings.url + "OTA_HotelDescriptiveInfoRQ/2014A";
                 responseHotelDetails = IfcNet.SendRQandGetRS(IfcOTAMessage.OTA_HotelDescriptiveInfoRQ(), urlHotelDetails, IfcSettings.logFile);
                 // The file name is appended straight to ifcPath, so ifcPath must end with a path
                 // separator. Parsing finishes before the write, so a parse failure leaves any

@@ -1,11 +1,11 @@
 #!/bin/bash
 cd "$(dirname "$0")"
-dotnet build src -o bin -nologo -v q || exit 1
+dotnet build src -o bin -v q || exit 1
 root=$PWD pass=0 fail=0
 python3 stubs/ota.py 8089 stubs/hotels.xml 2>/dev/null &
 trap "kill $!" EXIT
 
-run() # $1: sed script for stubs/IfcSettings.xml or none, $2: check
+run() # $1: sed script for the settings or none, $2: check
 {
     dir=$(mktemp -d)
     [ "$1" != none ] && sed "$1" stubs/IfcSettings.xml > $dir/IfcSettings.xml

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Text;
 using System.Xml.Linq;
 
 namespace Ifc
@@ -51,7 +50,7 @@ namespace Ifc
         public static string SendRQandGetRS(string request, string url, string logFile)
         {
             IfcLog.WriteLog(logFile, url);
-            return new WebClient { Encoding = Encoding.UTF8 }.UploadString(url, request);
+            return new WebClient { Encoding = System.Text.Encoding.UTF8 }.UploadString(url, request);
         }
     }
 

@@ -49,7 +49,6 @@ namespace Ifc
 
         public static string SendRQandGetRS(string request, string url, string logFile)
         {
-            IfcLog.WriteLog(logFile, url);
             return new WebClient { Encoding = System.Text.Encoding.UTF8 }.UploadString(url, request);
         }
     }

@@ -46,9 +46,9 @@ namespace IfcRooms
 
         /// <summary>
         /// Before Application.Run starts there is no message loop, so every call from Main or Start
-        /// takes the Environment.Exit branch and ends the process with exit code 1.
+        /// takes the Environment.Exit branch and ends the process with exitCode.
         /// </summary>
-        static void CloseApplication()
+        static void CloseApplication(int exitCode = 1)
         {
             if (Application.MessageLoop)
             {
@@ -59,7 +59,7 @@ namespace IfcRooms
             else
             {
                 // Console app
-                Environment.Exit(1);
+                Environment.Exit(exitCode);
             }
         }
 
@@ -85,7 +85,7 @@ namespace IfcRooms
             // This is reached only when no exception occurred, because the catch block ends the
             // process through CloseApplication.
             MessageBox.Show("Aktuelle Zimmerinformationen wurden erfolgreich geladen.", ifcName);
-            CloseApplication();
+            CloseApplication(0);
         }
     }
 }
